@@ -124,6 +124,9 @@ public class Host
 			else s.Append((last == null ? "" : "\n") + "  " + g.name + ": " + value);
 			last = g.name;
 		}
+		foreach (GameObject g in Engine.Objects)
+			if (g.GetComponent<Gauge>() is Gauge gauge && Visible(g) && gauge.scMax > 0)
+				s.Append("\n  " + g.name + ": " + Math.Round(100 * gauge.gaugeObj.transform.localScale.x / gauge.scMax) + "%");
 		s.AppendLine();
 		s.AppendLine("money " + mg.moneyPt + "  purchase points " + mg.purchasePt + "  bombs " + mg.bombNum + "  yon " + mg.yonNum);
 		if (mg.sceneId == 20)
