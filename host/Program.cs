@@ -36,8 +36,9 @@ public class Host
 	/// <summary>Runs one typed command; false once the program has quit.</summary>
 	public bool Run(string line)
 	{
-		string[] w = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-		if (w.Length == 0 || w[0].StartsWith("#")) return true;
+		int comment = line.IndexOf('#');
+		string[] w = (comment < 0 ? line : line.Substring(0, comment)).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		if (w.Length == 0) return true;
 		try
 		{
 			switch (w[0])

@@ -8,7 +8,7 @@ using UnityEngine.UI;
 
 public class iTween : MonoBehaviour {
 	public enum EaseType { linear, easeInQuad, easeOutQuad, easeInBack, easeOutBack, easeOutElastic, easeInBounce }
-	public enum LoopType { none, pingPong }
+	public enum LoopType { pingPong }
 
 	enum Kind { Move, MoveAdd, Scale, Rotate, Shake, Fade }
 
