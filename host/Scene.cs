@@ -385,7 +385,5 @@ public static class Scene
 		TutorialManager tu = Script<TutorialManager>("TutorialManager");
 		tu.tapBtnParentObj = tapBtnParent; tu.tapBtn = tapBtn;
 		Script<PlayerManager>("PlayerManager");
-		Scripts["Attacker"] = attacker;
-		Scripts["BgScroll"] = bgScr;
 	}
 }

@@ -28,14 +28,19 @@ public class BattleTests
 			Vector2 from = PlayerManager.plMg.attackerPos + new Vector2(1, 3);
 			Assert.Equal(Angle(new Vector2(5, -2) - from), Angle(blt.GetComponent<Rigidbody2D>().velocity), 2);
 			Assert.Equal(9, bm.bltZandan[0]);
+			var icons = ReloadCircle.relMg.GetComponentsInChildren<UnityEngine.UI.Image>().Where(i => i.gameObject.activeSelf);
+			Assert.Equal(10, icons.Count());	// one icon a round, lit while loaded
+			Assert.Equal(9, icons.Count(i => i.color.r == 1));
 			p.Wait(0.5f);
 			p.Do("hold 5 -2 1");
 			Assert.InRange(bm.bltZandan[0], 4, 5);	// one shot a 0.25 s
 			p.Do("hold 5 -2 2");
 			Assert.True(bm.reloadCount[0] > 0);
 			Assert.Contains("bltNumText: 0/10", p.Host.Show());
+			Assert.Equal(0, icons.Count(i => i.color.r == 1));
 			p.Wait(1.6f);
 			Assert.Equal(10, bm.bltZandan[0]);
+			Assert.Equal(10, icons.Count(i => i.color.r == 1));
 
 			bm.crtRate[0] = 0;
 			Enemy en = p.HitFirst();
@@ -85,6 +90,7 @@ public class BattleTests
 			p.Do("tap 5 -2");
 			float[] z = GameObject.FindGameObjectsWithTag("Bullet").Select(b => b.transform.rotation.eulerAngles.z).OrderBy(a => a).ToArray();
 			Assert.Equal(3, z.Length);
+			Assert.Equal(12, ReloadCircle.relMg.GetComponentsInChildren<UnityEngine.UI.Image>().Count(i => i.gameObject.activeSelf));
 			Assert.Equal(20, z[1] - z[0], 2);
 			Assert.Equal(20, z[2] - z[1], 2);
 			Assert.Equal(9, bm.bltZandan[3]);

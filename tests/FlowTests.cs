@@ -50,6 +50,7 @@ public class FlowTests
 			Assert.DoesNotContain("suvLock", show);
 			Assert.Contains("music: bgm_1", show);
 			Assert.Contains("ads: banner", show);
+			Assert.True(MenuManager.mnMg.bgScr.scrFlag);
 			Assert.False(Play.Mg.fadeFlag);
 		}
 	}
@@ -101,6 +102,7 @@ public class FlowTests
 			Assert.Contains("open: loadScn", show);
 			Assert.Contains("loadGge: 5", show);	// half of 1.5 s
 			Assert.Contains("ads: medium", show);
+			Assert.False(MenuManager.mnMg.bgScr.scrFlag);
 			p.Wait(1);
 			Assert.Equal(50, Play.Mg.sceneId);
 			Assert.Contains("eventText: 大変！", p.Host.Show());
