@@ -146,7 +146,7 @@ public class Host
 		s.AppendLine("music: " + (bgm.isPlaying ? bgm.clip.name : "none"));
 		s.AppendLine("heard: " + string.Join(" ", Engine.OneShots));
 		Engine.OneShots.Clear();
-		s.AppendLine("ads: " + string.Join(", ", AdManager.adMg.showing) + (AdManager.adMg.interstitialNum > 0 ? "  interstitials " + AdManager.adMg.interstitialNum : ""));
+		s.AppendLine("ads: " + string.Join(", ", AdManager.adMg.showing) + (AdManager.adMg.interstitialNum > 0 ? " | interstitials shown " + AdManager.adMg.interstitialNum : ""));
 		return s.ToString();
 	}
 }
