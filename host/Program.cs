@@ -120,7 +120,7 @@ public class Host
 		{
 			Text t = g.GetComponent<Text>();
 			if (t == null || t.text.Length == 0 || !Visible(g)) continue;
-			string value = t.text.Replace("\n", " / ");
+			string value = System.Text.RegularExpressions.Regex.Replace(t.text, "<[^>]+>", "").Replace("\n", " / ");	// rich-text tags are not seen
 			if (g.name == last) s.Append(" " + value);
 			else s.Append((last == null ? "" : "\n") + "  " + g.name + ": " + value);
 			last = g.name;
