@@ -1,7 +1,8 @@
 // The host program: plays Unity's part for the game's scripts. It builds the scene, runs frames (60 to a
 // second of game time, only while a command waits) and turns typed commands into the player's taps and
-// button presses. The save folder is the first argument (default ./save).
+// presses on the buttons the screen shows. The save folder is the first argument (default ./save).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -14,6 +15,7 @@ public class Host
 	public const float FrameTime = 1f / 60;
 	static readonly string[] sceneNames = { "title", "menu", "battle", "shop", "loading", "event" };
 	public TextWriter Out = Console.Out;
+	bool away;	// put away by the phone (pause until resume): it gives the game no frames
 
 	public Host(string saveFolder, int seed)
 	{
@@ -48,8 +50,8 @@ public class Host
 			case "hold": Touch(Num(w[1]), Num(w[2]), Num(w[3])); break;
 			case "wait": Wait(w.Length > 1 ? Num(w[1]) : 1); break;
 			case "show": Out.Write(Show()); break;
-			case "pause": Engine.Send("OnApplicationPause", true); break;
-			case "resume": Engine.Send("OnApplicationPause", false); break;
+			case "pause": away = true; Engine.Send("OnApplicationPause", true); break;
+			case "resume": away = false; Engine.Send("OnApplicationPause", false); break;
 			case "quit": Engine.Send("OnApplicationQuit"); return false;
 			default: Out.WriteLine("unknown command '" + w[0] + "': press, tap, hold, wait, show, pause, resume, quit"); break;
 			}
@@ -65,6 +67,7 @@ public class Host
 
 	public void Wait(float seconds)
 	{
+		if (away) return;
 		for (int i = (int)Math.Round(seconds / FrameTime); i > 0; i--) Engine.Frame(FrameTime);
 	}
 
@@ -77,24 +80,26 @@ public class Host
 		Input.touching = false;
 	}
 
-	/// <summary>A button: calls the public method of the scene's script, with a number or a word.</summary>
+	/// <summary>The buttons the screen shows and no lock icon covers.</summary>
+	static IEnumerable<SceneButton> Buttons()
+	{
+		return Engine.Objects.Select(g => g.GetComponent<SceneButton>())
+			.Where(b => b != null && Visible(b.gameObject) && (b.lockIcon == null || !Visible(b.lockIcon)));
+	}
+
+	/// <summary>A press on a shown button: calls its script's method, with its argument.</summary>
 	public void Press(string target, string arg)
 	{
+		if (!Buttons().Any(b => b.target == target && b.Arg == arg))
+		{
+			Out.WriteLine("no button '" + target + (arg == null ? "" : " " + arg) + "' on the screen: show lists the buttons");
+			return;
+		}
 		string[] parts = target.Split('.');
-		if (parts.Length != 2 || !Scene.Scripts.TryGetValue(parts[0], out MonoBehaviour script))
-		{
-			Out.WriteLine("no such script '" + target + "': " + string.Join(", ", Scene.Scripts.Keys));
-			return;
-		}
-		int count = arg == null ? 0 : 1;
+		MonoBehaviour script = Scene.Scripts[parts[0]];
 		MethodInfo m = script.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)
-			.FirstOrDefault(x => x.Name == parts[1] && x.GetParameters().Length == count);
-		if (m == null)
-		{
-			Out.WriteLine("no public method " + target + " taking " + count + " argument(s)");
-			return;
-		}
-		object[] args = count == 0 ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
+			.First(x => x.Name == parts[1] && x.GetParameters().Length == (arg == null ? 0 : 1));
+		object[] args = arg == null ? null : new[] { Convert.ChangeType(arg, m.GetParameters()[0].ParameterType, System.Globalization.CultureInfo.InvariantCulture) };
 		try { m.Invoke(script, args); }
 		catch (TargetInvocationException e) { Out.WriteLine("error: " + target + ": " + e.InnerException.Message); }
 	}
@@ -115,6 +120,7 @@ public class Host
 		BattleManager bm = BattleManager.btlMg;
 		s.AppendLine("scene " + mg.sceneId + " (" + sceneNames[Math.Min(mg.sceneId / 10, 5)] + ")");
 		s.AppendLine("open: " + string.Join(", ", Scene.Panels.Where(Visible).Select(g => g.name)));
+		s.AppendLine("buttons: " + string.Join(", ", Buttons().Select(b => b.target + (b.Arg == null ? "" : " " + b.Arg))));
 		string last = null;
 		foreach (GameObject g in Engine.Objects)
 		{

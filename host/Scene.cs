@@ -1,5 +1,6 @@
 // The host's scene: plays the part of Unity's scene file and inspector. It makes the game's objects,
-// sets the values the inspector holds, makes the prefabs and loads the four data sheets.
+// sets the values the inspector holds, makes the prefabs and loads the four data sheets. A button is
+// an object with a SceneButton: the script method it calls, its argument and the lock icon over it.
 // Art and sound are blank placeholders named after what they stand for.
 using System;
 using System.Collections;
@@ -45,6 +46,14 @@ public static class Scene
 		var s = Obj(name, parent).AddComponent<T>();
 		Scripts[typeof(T).Name] = s;
 		return s;
+	}
+
+	/// <summary>Makes g a button that calls target (Class.Method), with arg if given, unless lockIcon is shown.</summary>
+	static SceneButton Btn(GameObject g, string target, object arg = null, GameObject lockIcon = null)
+	{
+		var b = g.AddComponent<SceneButton>();
+		b.target = target; b.arg = arg?.ToString(); b.lockIcon = lockIcon;
+		return b;
 	}
 
 	static Sprite Sp(string name) { return new Sprite { name = "Images/" + name }; }
@@ -184,7 +193,7 @@ public static class Scene
 		Prefab(block.gameObject);
 		GameObject stageBtn = Prefab(Obj("stageBtn"));
 		stageBtn.AddComponent<Image>();
-		Txt("stageNo", stageBtn);
+		Btn(stageBtn, "MenuManager.StageSelect").argText = Txt("stageNo", stageBtn);
 		GameObject bltIcon = Prefab(Obj("bltIcon"));
 		bltIcon.AddComponent<Image>();
 
@@ -194,7 +203,7 @@ public static class Scene
 		bgScr.xNum = 18; bgScr.xChNum = 27; bgScr.bg = new GameObject[3];
 
 		GameObject title = Panel("titleScn");
-		Txt("titleTxt", title, "タップでスタート");
+		Btn(Txt("titleTxt", title, "タップでスタート").gameObject, "Manager.FadeStart", 10);
 
 		GameObject menu = Panel("menuScn");
 		GameObject stageBtnParent = Obj("stageBtnParent", menu, -6, 2);
@@ -207,19 +216,31 @@ public static class Scene
 		Text statusText = Txt("statusText", statusPanel);
 		GameObject lockDif = Panel("lockDif");
 		GameObject[] lockDifIcon = { Panel("lockDifIcon_2", lockDif), Panel("lockDifIcon_3", lockDif) };
+		for (int i = 1; i <= 3; i++) Btn(Obj("diffBtn_" + i, menu), "MenuManager.DiffSelect", i, i > 1 ? lockDifIcon[i - 2] : null);
+		Btn(Obj("yonBtn", menu), "MenuManager.ItemYonOnOffBtn");
+		Btn(Obj("suvBtn", menu), "MenuManager.SuvModeStart", null, suvLock);
+		Btn(Obj("statusBtn", menu), "MenuManager.StatusPanelOpen");
+		Btn(Obj("statusCloseBtn", statusPanel), "MenuManager.StatusPanelClose");
+		Btn(Obj("shopBtn", menu), "Manager.FadeStart", 30);
 
 		GameObject header = Panel("headerPoint");
 		Text moneyText = Txt("moneyText", header), moneyPuText = Txt("moneyPuText", header), bombText = Txt("bombText", header);
+		Btn(Obj("twitterBtn", header), "Manager.TwitterWindowOpen");
 		GameObject maioZone = Panel("maioAdZone");
 		Text maioComTxt = Txt("maioComTxt", maioZone);
 		GameObject maioPlayBtn = Obj("maioPlayBtn", maioZone);
+		Btn(maioPlayBtn, "Manager.MaioAdWindowOpen");
 		Txt("maioPlayBtnTxt", maioPlayBtn, "動画を見る");
 		GameObject maioWin = Panel("maioPlayWin", null, false);
 		Text maioTxt = Txt("maioTxt", maioWin);
+		Btn(Obj("maioCloseBtn", maioWin), "Manager.MaioAdWindowClose");
 		GameObject twWin = Panel("twitterWin", null, false);
 		Text twMesTxt = Txt("twMesTxt", twWin), twComTxt = Txt("twComTxt", twWin);
+		Btn(Obj("tweetBtn", twWin), "Manager.TwitterOpen");
+		Btn(Obj("twCloseBtn", twWin), "Manager.TwitterWindowClose");
 		GameObject messWin = Panel("messWin", null, false);
 		Text mesComTxt = Txt("mesComTxt", messWin);
+		Btn(Obj("mesCloseBtn", messWin), "Manager.MessageWindowClose");
 		GameObject ssImg = Panel("ssImg", null, false);
 
 		GameObject load = Panel("loadScn");
@@ -229,22 +250,34 @@ public static class Scene
 		GameObject ev = Panel("eventScn");
 		Text eventText = Txt("eventText", ev);
 		Image[] charImg = { Obj("charImg_1", ev, -4, 0).AddComponent<Image>(), Obj("charImg_2", ev, 4, 0).AddComponent<Image>() };
+		Btn(Obj("nextBtn", ev), "EventManager.EventNext");
 
 		// shop
 		Entity_shoplist shopList = Sheet<Entity_shoplist>(dataFolder, "shoplist");
 		GameObject shop = Panel("shopScn");
 		GameObject wpIcon = Panel("wpIcon", shop);
 		GameObject bsIcon = Panel("bsIcon", shop, false);
+		GameObject lockShop = Panel("lockShop", shop);
+		GameObject[] lockShopIcon = Enumerable.Range(1, 4).Select(i => Panel("lockShopIcon_" + i, lockShop)).ToArray();
 		foreach (Entity_shoplist.Param p in shopList.sheets[0].list)
-			Txt("itemName", p.ID < 1000 ? wpIcon : bsIcon, p.Name);
+			Btn(Txt("itemName", p.ID < 1000 ? wpIcon : bsIcon, p.Name).gameObject, p.ID < 1000 ? "ShopManager.WpLvUpWinOpen" : "ShopManager.BsWinOpen",
+				p.ID, p.ID >= 1 && p.ID <= 4 ? lockShopIcon[p.ID - 1] : null);
 		GameObject moIcon = Panel("moIcon", shop, false);
 		Txt("moIconTxt", moIcon, "宝珠ショップ");
 		GameObject wpPnl = Panel("wpPnl", shop, false);
+		Btn(Obj("lvUpBtn", wpPnl), "ShopManager.WeaponLvUpStart");
+		Btn(Obj("wpCloseBtn", wpPnl), "ShopManager.WpLvUpWinClose");
 		GameObject bsPnl = Panel("bsPnl", shop, false);
-		GameObject lockShop = Panel("lockShop", shop);
+		Btn(Obj("buyBtn", bsPnl), "ShopManager.BsBombBuyStart");
+		Btn(Obj("bsCloseBtn", bsPnl), "ShopManager.BsWinClose");
 		GameObject shopMesWin = Panel("shopMesWin", shop, false);
+		Btn(Obj("shopMesCloseBtn", shopMesWin), "ShopManager.ShopMesWindowClose");
 		GameObject ruleWin = Panel("ruleWin", shop, false);
 		Txt("ruleTxt", ruleWin, "お金で武器と基地を強くしよう。七星剣・お金パック・ヨンヨン召喚札は宝珠で買えるよ。");
+		Btn(Obj("ruleCloseBtn", ruleWin), "ShopManager.RuleWindowClose");
+		Btn(Obj("ruleBtn", shop), "ShopManager.RuleWindowOpen");
+		for (int i = 0; i < 3; i++) Btn(Obj("cateBtn_" + i, shop), "ShopManager.CateChange", i);
+		Btn(Obj("menuBtn", shop), "Manager.FadeStart", 10);
 		GameObject lvup = Obj("lvup", shop);
 		lvup.transform.localScale = new Vector3(1, 0, 1);
 		Txt("lvupTxt", lvup, "LEVEL UP!");
@@ -274,18 +307,25 @@ public static class Scene
 		reMain.SetActive(false);
 		GameObject lockWp = Panel("lockWp", btlUi);
 		GameObject[] lockWpIcon = Enumerable.Range(1, 4).Select(i => Panel("lockWpIcon_" + i, lockWp)).ToArray();
-		GameObject pausePl = Panel("pausePl", btl, false);
+		for (int i = 0; i < 5; i++) Btn(Obj("wpBtn_" + i, btlUi), "BattleManager.WeaponSelect", i, i > 0 ? lockWpIcon[i - 1] : null);
+		Btn(Obj("bombBtn", btlUi), "BattleManager.BombShoot");
+		Btn(Obj("pauseBtn", btlUi), "BattleManager.GamePause");
+		GameObject pausePl = Panel("pausePl", btlUi, false);
 		Txt("pauseTxt", pausePl, "一時停止中");
+		Btn(Obj("playBackBtn", pausePl), "BattleManager.GamePlayBack");
+		Btn(Obj("retireBtn", pausePl), "BattleManager.GameRetire");
 		GameObject startTxt = Obj("startTxt", btl);
 		startTxt.transform.localScale = new Vector3(1, 0, 1);
 		Txt("startTxtTxt", startTxt, "START!");
 		GameObject dmgParent = Obj("dmgParent", btl), blkParent = Obj("blkParent", btl);
 		GameObject itemChkWin = Panel("itemChkWin", btl, false);
 		Txt("itemChkTxt", itemChkWin, "ヨンヨンを呼ぶ？");
+		for (int i = 0; i < 2; i++) Btn(Obj("itemChkBtn_" + i, itemChkWin), "BattleManager.ItemCheckWindowClose", i);
 		GameObject btlMesWin = Panel("btlMesWin", btl, false);
 		Text btlMesText = Txt("btlMesText", btlMesWin);
-		GameObject tapBtnParent = Panel("tapBtnParent", btl, false);
-		GameObject[] tapBtn = Enumerable.Range(0, 5).Select(i => Obj("tapBtn_" + i, tapBtnParent)).ToArray();
+		Btn(Obj("btlMesCloseBtn", btlMesWin), "BattleManager.BtlMesWindowClose");
+		GameObject tapBtnParent = Panel("tapBtnParent", btlUi, false);
+		GameObject[] tapBtn = Enumerable.Range(0, 5).Select(i => Btn(Obj("tapBtn_" + i, tapBtnParent), "TutorialManager.TutoBtnTap", i).gameObject).ToArray();
 		foreach (GameObject b in tapBtn) Txt("tapBtnTxt", b, "？");
 		GameObject winTxt = Obj("winTxt", btl), loseTxt = Obj("loseTxt", btl);
 		winTxt.transform.localScale = loseTxt.transform.localScale = new Vector3(1, 0, 1);
@@ -297,6 +337,8 @@ public static class Scene
 		Text rstMoneyText = Txt("rstMoneyText", plate);
 		Text rstWaveText = Txt("rstWaveText", plate, "Wave"), rstStageText = Txt("rstStageText", plate);
 		GameObject[] rstBtn = new[] { "backBtn", "retryBtn", "nextBtn", "shopBtn" }.Select(n => Obj(n, plate)).ToArray();
+		string[] rstCall = { "BackBtn", "RetryBtn", "NextStageBtn", "ToShopBtn" };
+		for (int i = 0; i < 4; i++) Btn(rstBtn[i], "ResultManager." + rstCall[i]);
 		Txt("backBtnTxt", rstBtn[0], "もどる");
 		Txt("retryBtnTxt", rstBtn[1], "リトライ");
 		Txt("nextBtnTxt", rstBtn[2], "つぎへ");
@@ -368,7 +410,7 @@ public static class Scene
 		sp.bsNameText = Txt("bsNameText", bsPnl); sp.bsComText = Txt("bsComText", bsPnl);
 		sp.bsNumText = Txt("bsNumText", bsPnl); sp.bsPriceText = Txt("bsPriceText", bsPnl);
 		sp.flashObj = Prefab(Art("flash", null, 0, -10)); sp.lvupObj = lvup; sp.purThumObj = Obj("purThum", shop);
-		sp.lockShopObj = lockShop; sp.lockShopIconObj = Enumerable.Range(1, 4).Select(i => Panel("lockShopIcon_" + i, lockShop)).ToArray();
+		sp.lockShopObj = lockShop; sp.lockShopIconObj = lockShopIcon;
 		sp.shopMesWinObj = shopMesWin; sp.shopMesText = Txt("shopMesText", shopMesWin); sp.ruleWinObj = ruleWin;
 		sp.purPriceText = new Text[0]; sp.purNameText = new Text[0];
 		sp.moneyIconSp = new[] { Sp("icon_money"), Sp("icon_gem") };
@@ -386,4 +428,14 @@ public static class Scene
 		tu.tapBtnParentObj = tapBtnParent; tu.tapBtn = tapBtn;
 		Script<PlayerManager>("PlayerManager");
 	}
+}
+
+/// <summary>A button of the scene: the script method a press on it calls, with its argument, and the lock icon over it.</summary>
+public class SceneButton : MonoBehaviour
+{
+	public string target;		// Class.Method
+	public string arg;			// its argument, if any
+	public Text argText;		// or the number this text shows (the stage buttons)
+	public GameObject lockIcon;	// covers the button while shown
+	public string Arg { get { return argText != null ? argText.text : arg; } }
 }

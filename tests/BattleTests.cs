@@ -6,10 +6,10 @@ using Xunit;
 /// <summary>Shooting, weapons, enemies, bomb, barricade, pause, tutorial and endless mode.</summary>
 public class BattleTests
 {
-	static Play Stage2()
+	static Play Stage2(int cleared = 1)
 	{
 		var p = new Play();
-		Play.Mg.totalStageClearNum[0] = 1;
+		Play.Mg.totalStageClearNum[0] = cleared;
 		Play.Bm.blkOnFlag = false;
 		p.ToBattle(2);
 		return p;
@@ -81,7 +81,7 @@ public class BattleTests
 	[Fact]
 	public void WeaponsSwitchSpreadExplodeHomeAndFreeze()
 	{
-		using (Play p = Stage2())
+		using (Play p = Stage2(35))
 		{
 			BattleManager bm = Play.Bm;
 			p.Do("press BattleManager.WeaponSelect 3");
@@ -214,14 +214,16 @@ public class BattleTests
 	[Fact]
 	public void PauseResumeAndRetire()
 	{
-		using (Play p = Stage2())
+		using (Play p = Stage2(5))
 		{
 			p.Until(() => Play.Enemies.Length > 0, 10);
+			p.Refused("press BattleManager.WeaponSelect 2");	// under its lock icon
+			Assert.Equal(0, Play.Bm.wpIdNow);
 			p.Do("press BattleManager.GamePause");
 			Assert.Contains("ads: banner", p.Host.Show());
 			Assert.Contains("pausePl", p.Host.Show());
 			Vector3 at = Play.Enemies[0].transform.position;
-			p.Do("hold 5 -2 1", "press BattleManager.WeaponSelect 2", "press BattleManager.BombShoot");
+			p.Do("hold 5 -2 1", "press BattleManager.WeaponSelect 1", "press BattleManager.BombShoot");
 			Assert.Equal(at.x, Play.Enemies[0].transform.position.x);
 			Assert.Equal(10, Play.Bm.bltZandan[0]);
 			Assert.Equal(0, Play.Bm.wpIdNow);
@@ -232,6 +234,7 @@ public class BattleTests
 			Assert.Contains("ads: \n", p.Host.Show());
 			p.Do("press BattleManager.GamePause", "press BattleManager.GameRetire");
 			Assert.False(Play.Bm.gamePlayFlag);
+			Assert.DoesNotContain("pausePl", p.Host.Show());
 			p.Wait(3);
 			Assert.Contains("loseTxt", string.Join(" ", Engine.Objects.Select(g => g.name)));
 			Assert.True(ResultManager.rsltMg.rsltPlateObj.activeSelf);
@@ -253,6 +256,7 @@ public class BattleTests
 			p.Do("press TutorialManager.TutoBtnTap 1");	// paused: ignored
 			Assert.True(TutorialManager.tuMg.tapBtn[1].activeSelf);
 			p.Do("press BattleManager.BtlMesWindowClose");
+			Assert.Equal(1, Time.timeScale);
 			Assert.Contains("tapBtnTxt: ？ ？ ？ ？\n", p.Host.Show());
 			p.Wait(0.5f);
 			Assert.NotNull(Play.Bm.instBlkObj);
@@ -270,9 +274,12 @@ public class BattleTests
 			Play.Mg.totalStageClearNum[0] = 4;
 			Play.Bm.blkOnFlag = false;
 			p.ToMenu();
-			p.Do("press MenuManager.SuvModeStart");
-			Assert.Equal(10, Play.Mg.sceneId);	// locked below 5 clears
+			p.Refused("press MenuManager.SuvModeStart");	// locked below 5 clears
+			Assert.Equal(10, Play.Mg.sceneId);
 			Play.Mg.totalStageClearNum[0] = 5;
+			p.Do("press Manager.FadeStart 30");
+			p.Wait(1.2f);
+			p.ToMenu();
 			p.Do("press MenuManager.SuvModeStart");
 			Assert.True(p.Until(() => Play.Bm.gamePlayFlag, 5));
 			Assert.Equal(1, Play.Bm.gameMode);
@@ -284,7 +291,7 @@ public class BattleTests
 			Assert.True(p.Until(() => Play.Bm.waveNum == 2, 20));
 			Assert.Contains("stageNumText: Wave.2", p.Host.Show());
 			Assert.Equal(1, Play.Bm.clearWaveMaxNum[0]);
-			p.Do("press BattleManager.GameRetire");
+			p.Do("press BattleManager.GamePause", "press BattleManager.GameRetire");
 			p.Wait(4);
 			Assert.Equal(3020, Play.Mg.moneyPt);	// past wave 1: the money is kept
 			Assert.Contains("rstStageText: 1", p.Host.Show());

@@ -61,9 +61,12 @@ public class FlowTests
 		using (var p = new Play())
 		{
 			p.ToMenu();
-			p.Do("press MenuManager.DiffSelect 2");
-			Assert.Equal(1, Play.Bm.difficulty);	// locked
+			p.Refused("press MenuManager.DiffSelect 2");	// under its lock icon
+			Assert.Equal(1, Play.Bm.difficulty);
 			Play.Mg.totalStageClearNum[0] = 40;
+			p.Do("press Manager.FadeStart 30");
+			p.Wait(1.2f);
+			p.ToMenu();	// the locks are checked again
 			p.Do("press MenuManager.DiffSelect 2");
 			Assert.Equal(2, Play.Bm.difficulty);
 			Assert.Contains("stageNumText: 0/40", p.Host.Show());
@@ -94,8 +97,8 @@ public class FlowTests
 		using (var p = new Play())
 		{
 			p.ToMenu();
-			p.Do("press MenuManager.StageSelect 2");
-			Assert.Equal(10, Play.Mg.sceneId);	// not open yet
+			p.Refused("press MenuManager.StageSelect 2");	// not open yet
+			Assert.Equal(10, Play.Mg.sceneId);
 			p.Do("press MenuManager.StageSelect 1");
 			p.Wait(0.75f);
 			string show = p.Host.Show();
@@ -146,9 +149,21 @@ public class FlowTests
 	{
 		using (var p = new Play())
 		{
-			p.ToMenu();
-			Play.Bm.stageNum = 40;
-			Play.Bm.winFlag = true;
+			Play.Mg.totalStageClearNum[0] = 39;
+			Play.Bm.blkOnFlag = false;
+			p.ToBattle(40);
+			Assert.True(p.Until(() =>
+			{
+				GameObject e = Play.Enemies.FirstOrDefault();
+				if (e != null)
+				{
+					e.GetComponent<Enemy>().enemyHp = 1;	// one hit each
+					p.Host.Touch(e.transform.position.x - 0.3f, e.transform.position.y, 0.1f);
+				}
+				return !Play.Bm.gamePlayFlag;
+			}, 180));
+			Assert.True(Play.Bm.winFlag);
+			Assert.True(p.Until(() => ResultManager.rsltMg.backBtnObj.activeInHierarchy, 10));
 			p.Do("press ResultManager.BackBtn");
 			p.Wait(2);
 			Assert.Equal(50, Play.Mg.sceneId);
@@ -184,14 +199,14 @@ public class FlowTests
 			Assert.Equal(20, Play.Mg.sceneId);	// cleared: no conversation again
 			Assert.Equal(120, Play.Bm.addClearMoney);	// replay: no first-clear bonus
 			p.Wait(2);
-			p.Do("press BattleManager.GameRetire");
+			p.Do("press BattleManager.GamePause", "press BattleManager.GameRetire");
 			p.Wait(3);
 			p.Do("press ResultManager.NextStageBtn");
 			p.Wait(2);
 			Assert.Equal(2, Play.Bm.stageNum);
 			Assert.Equal(20, Play.Mg.sceneId);
 			p.Wait(2);
-			p.Do("press BattleManager.GameRetire");
+			p.Do("press BattleManager.ItemCheckWindowClose 0", "press BattleManager.GamePause", "press BattleManager.GameRetire");
 			p.Wait(3);
 			Assert.False(Play.Mg.totalStageClearNum[0] >= 2);
 			Assert.False(ResultManager.rsltMg.nextBtnObj.activeSelf);	// lost on a stage not cleared
@@ -227,27 +242,6 @@ public class FlowTests
 			Play.Mg.moneyPt = 1;
 			p.Host = new Host(p.Save, 3) { Out = p.Out };
 			Assert.Equal(3500, Play.Mg.moneyPt);
-		}
-	}
-
-	[Fact]
-	public void MessageWindowsOpenAndClose()
-	{
-		using (var p = new Play())
-		{
-			p.ToMenu();
-			p.Do("press Manager.MessageWindowOpen hello");
-			Assert.Contains("mesComTxt: hello", p.Host.Show());
-			p.Do("press Manager.MessageWindowClose");
-			Assert.DoesNotContain("messWin", p.Host.Show());
-			p.Do("press BattleManager.BtlMesWindowOpen hi");
-			Assert.Equal(0, Time.timeScale);
-			p.Do("press BattleManager.BtlMesWindowClose");
-			Assert.Equal(1, Time.timeScale);
-			p.Do("press Nobody.Method", "press Manager.NoSuch", "jump");
-			Assert.Contains("no such script", p.Out.ToString());
-			Assert.Contains("no public method", p.Out.ToString());
-			Assert.Contains("unknown command", p.Out.ToString());
 		}
 	}
 }

@@ -25,7 +25,24 @@ public class Play : IDisposable
 	public static BattleManager Bm { get { return BattleManager.btlMg; } }
 	public static GameObject[] Enemies { get { return GameObject.FindGameObjectsWithTag("Enemy"); } }
 
-	public void Do(params string[] lines) { foreach (string l in lines) Assert.True(Host.Run(l)); }
+	/// <summary>Runs the commands; any line they print (a refused press, an error) fails the test.</summary>
+	public void Do(params string[] lines)
+	{
+		foreach (string l in lines)
+		{
+			int at = Out.GetStringBuilder().Length;
+			Assert.True(Host.Run(l));
+			Assert.Equal("", Out.ToString().Substring(at));
+		}
+	}
+
+	/// <summary>A press on a button that the screen doesn't show or a lock icon covers.</summary>
+	public void Refused(string press)
+	{
+		int at = Out.GetStringBuilder().Length;
+		Host.Run(press);
+		Assert.StartsWith("no button", Out.ToString().Substring(at));
+	}
 	public void Wait(float seconds) { Host.Wait(seconds); }
 	public bool Until(Func<bool> done, float seconds)
 	{

@@ -30,7 +30,9 @@ public class RewardTests
 				Assert.Contains("mesComTxt: つぶやきサンキュ！", p.Host.Show());
 				p.Wait(1);
 				Assert.StartsWith("2時59分", Play.Mg.twComTxt.text);
-				p.Do("press Manager.TwitterOpen");
+				p.Do("press Manager.MessageWindowClose");
+				Assert.False(Play.Mg.messWinObj.activeSelf);
+				p.Do("press Manager.TwitterWindowOpen", "press Manager.TwitterOpen");
 				p.Wait(5.1f);
 				Assert.Equal(4, Play.Mg.bombNum);	// cooling down
 				Assert.Equal(2, shared.ToString().Split("share (").Length - 1);

@@ -4,9 +4,10 @@ using Xunit;
 /// <summary>The shop: categories, weapon levels, base upgrades, purchase-point items, locks, windows.</summary>
 public class ShopTests
 {
-	static Play Shop()
+	static Play Shop(int cleared = 0)
 	{
 		var p = new Play();
+		Play.Mg.totalStageClearNum[0] = cleared;
 		p.ToMenu();
 		p.Do("press Manager.FadeStart 30");
 		p.Wait(1.2f);
@@ -43,7 +44,7 @@ public class ShopTests
 			p.Host = new Host(p.Save, 3);
 			Assert.Equal(2, Play.Bm.weaponLv[0]);	// saved
 		}
-		using (Play p = Shop())
+		using (Play p = Shop(15))
 		{
 			Play.Bm.weaponLv[0] = 10;
 			p.Do("press ShopManager.WpLvUpWinOpen 0", "press ShopManager.WeaponLvUpStart");
@@ -119,15 +120,13 @@ public class ShopTests
 	[Fact]
 	public void WeaponLocksOpenEveryTenStagesFromFive()
 	{
-		using (var p = new Play())
+		using (Play p = Shop(15))
 		{
-			Play.Mg.totalStageClearNum[0] = 15;
-			p.ToMenu();
-			p.Do("press Manager.FadeStart 30");
-			p.Wait(1.2f);
 			string show = p.Host.Show();
 			Assert.DoesNotContain("lockShopIcon_2", show);
 			Assert.Contains("lockShopIcon_3, lockShopIcon_4", show);
+			p.Refused("press ShopManager.WpLvUpWinOpen 3");	// under its lock icon
+			Assert.False(ShopManager.spMg.wpPnlObj.activeSelf);
 		}
 	}
 }
