@@ -71,7 +71,7 @@ public class EventManager : MonoBehaviour {
 		}
 	}
 
-	//タップで次の行へ 最後なら戦闘へ(エンディングならメニューへ)
+	//タップで次の行へ 最後なら戦闘へ(エンディングならロード画面を経てメニューへ)
 	public void EventNext () {
 		if ( Manager.mg.fadeFlag ) {
 			return;
@@ -83,6 +83,10 @@ public class EventManager : MonoBehaviour {
 				return;
 			}
 		}
-		Manager.mg.FadeStart ( eventListNow.stageID == -1 ? 10 : 20 );
+		if ( eventListNow.stageID == -1 ) {
+			Manager.mg.LoadStart (10);
+		} else {
+			Manager.mg.FadeStart (20);
+		}
 	}
 }

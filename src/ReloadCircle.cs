@@ -38,9 +38,9 @@ public class ReloadCircle : MonoBehaviour {
 		IconSet ( BattleManager.btlMg.bltZandan[BattleManager.btlMg.wpIdNow] );
 	}
 
-	//リロード後は全部満タン
+	//どの武器のリロード後も手持ちの武器の残弾で更新
 	public void BulletObjRefreshAll () {
-		IconSet ( bltIcon.Count );
+		BulletObjRefresh ();
 	}
 
 	void IconSet ( int num ) {

@@ -94,6 +94,11 @@ public class BattleTests
 			Assert.Equal(20, z[1] - z[0], 2);
 			Assert.Equal(20, z[2] - z[1], 2);
 			Assert.Equal(9, bm.bltZandan[3]);
+			Assert.True(p.Until(() => { p.Do("tap 5 -2"); return bm.bltZandan[3] == 0; }, 5));
+			p.Do("press BattleManager.WeaponSelect 0", "tap 5 -2");
+			Assert.True(p.Until(() => bm.bltZandan[3] == 12, 3));	// weapon 3 reloaded out of hand
+			var icons = ReloadCircle.relMg.GetComponentsInChildren<UnityEngine.UI.Image>().Where(i => i.gameObject.activeSelf);
+			Assert.Equal(bm.bltZandan[0], icons.Count(i => i.color.r == 1));	// the icons of the weapon in hand
 
 			p.Do("press BattleManager.WeaponSelect 1", "tap 0 3");
 			Assert.True(p.Until(() => Engine.Objects.Any(g => g.GetComponent<Explosion>()?.exType == 1), 3));

@@ -170,8 +170,10 @@ public class FlowTests
 			Assert.Equal(-1, EventManager.evMg.eventListNow.stageID);
 			Assert.Contains("music: bgm_6", p.Host.Show());
 			p.Do("press EventManager.EventNext", "press EventManager.EventNext", "press EventManager.EventNext");
-			p.Wait(1.2f);
+			Assert.True(Play.Mg.loadScnObj.activeSelf);
+			p.Wait(1.6f);
 			Assert.Equal(10, Play.Mg.sceneId);
+			Assert.Contains("music: bgm_1", p.Host.Show());	// the ending's music stopped at the loading
 		}
 	}
 
