@@ -427,14 +427,18 @@ public class BattleManager:MonoBehaviour{
 				break;
 			}
 		}
-		// Each call starts another counting coroutine; all of them decrement the same nextWaveCt.
-		StartCoroutine(NextWaveTimeCount());
+		// The previous wave's count is stopped, so only one coroutine decrements nextWaveCt.
+		if(nextWaveC != null){
+			StopCoroutine(nextWaveC);
+		}
+		nextWaveC = StartCoroutine(NextWaveTimeCount());
 	}
 
 	/// <summary>
 	/// 次のウェーブ経過計測
 	/// </summary>
 	float nextWaveCt;	//次のウェーブまでの残り時間
+	Coroutine nextWaveC;	//次のウェーブ経過計測コルーチン用
 	//次のウェーブまで経過計測
 	IEnumerator NextWaveTimeCount(){
 		//時間切れかゲーム終了で中断

@@ -198,8 +198,7 @@ public class ResultManager : MonoBehaviour {
 
 		//お金 増減処理		
 			rstAddMoney = 0;
-			// rstAddMoney is shared by every count-up, so it is reset here and each count starts
-			// from zero.
+			// Both texts start at zero; PointCountReady resets rstAddMoney for each count.
 			rstMoneyText.text = "0";
 			rstMoneySpText.text = "0";
 
@@ -363,6 +362,8 @@ public class ResultManager : MonoBehaviour {
 
 		//カウントフラグを立てる
 		countFlag = true;
+		// rstAddMoney is shared by the bonus and drop counts: each count starts from zero.
+		rstAddMoney = 0;
 
 		//コルーチン開始
 		StartCoroutine( PointCount (num, targetTxt) );

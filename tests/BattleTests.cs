@@ -295,6 +295,9 @@ public class BattleTests
 			Assert.Equal(20, Play.Bm.addMoney);
 			Assert.True(p.Until(() => Play.Bm.waveNum == 2, 20));
 			Assert.Contains("stageNumText: Wave.2", p.Host.Show());
+			float next = float.Parse(Play.Bm.enNumText.text.Substring(5), System.Globalization.CultureInfo.InvariantCulture);
+			p.Wait(1);
+			Assert.Equal(next - 1, float.Parse(Play.Bm.enNumText.text.Substring(5), System.Globalization.CultureInfo.InvariantCulture), 1);	// one count, not one a wave
 			Assert.Equal(1, Play.Bm.clearWaveMaxNum[0]);
 			p.Do("press BattleManager.GamePause", "press BattleManager.GameRetire");
 			p.Wait(4);
