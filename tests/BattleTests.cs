@@ -295,9 +295,10 @@ public class BattleTests
 			Assert.Equal(20, Play.Bm.addMoney);
 			Assert.True(p.Until(() => Play.Bm.waveNum == 2, 20));
 			Assert.Contains("stageNumText: Wave.2", p.Host.Show());
-			float next = float.Parse(Play.Bm.enNumText.text.Substring(5), System.Globalization.CultureInfo.InvariantCulture);
+			Func<float> next = () => float.Parse(Play.Bm.enNumText.text.Substring(5), System.Globalization.CultureInfo.InvariantCulture);
+			float before = next();
 			p.Wait(1);
-			Assert.Equal(next - 1, float.Parse(Play.Bm.enNumText.text.Substring(5), System.Globalization.CultureInfo.InvariantCulture), 1);	// one count, not one a wave
+			Assert.Equal(before - 1, next(), 1);	// one count, not one a wave
 			Assert.Equal(1, Play.Bm.clearWaveMaxNum[0]);
 			p.Do("press BattleManager.GamePause", "press BattleManager.GameRetire");
 			p.Wait(4);
