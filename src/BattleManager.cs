@@ -128,7 +128,7 @@ public class BattleManager:MonoBehaviour{
 
 			// The start position is recorded before the gauge is hidden so GaugePosReset can
 			// return it there later.
-			reGePos[i] =(Vector2)reGeObj[i].transform.position;
+			reGePos[i] =reGeObj[i].transform.position;
 			reGeObj[i].SetActive(false);
 		}
 	}
@@ -414,16 +414,14 @@ public class BattleManager:MonoBehaviour{
 	/// スタージ番号順に記録されているう前提だから条件分岐させておく
 	/// </summary>
 	public void NextWaveTimeSet(int snum ,int wnum){
-		int snb = snum;
-		int wnb = wnum;
 		nextWaveCt = 0f;
 		// Adds NextTime over consecutive rows from snum whose StageNum equals wnum, giving the
 		// time to the next wave: rows of 3s and 4s give 7s.
-		for(int i=Manager.mg.stageList.sheets[0].list.Count-snb,j=0;j<i;j++){
-			nextWaveCt += Manager.mg.stageList.sheets[0].list[j+snb].NextTime;
+		for(int i=Manager.mg.stageList.sheets[0].list.Count-snum,j=0;j<i;j++){
+			nextWaveCt += Manager.mg.stageList.sheets[0].list[j+snum].NextTime;
 			if(i == j+1){
 				break;
-			}else if(Manager.mg.stageList.sheets[0].list[j+snb+1].StageNum != wnb){
+			}else if(Manager.mg.stageList.sheets[0].list[j+snum+1].StageNum != wnum){
 				break;
 			}
 		}
@@ -654,7 +652,6 @@ public class BattleManager:MonoBehaviour{
 			reMainImg = reMainGaugeObj.GetComponent<Image>();
 		}
 		float rate = 0;
-		float gaugeSc = 0;
 		while(reloadCount[wpIdNow] > 0){
 			// Fill shows remaining reload as a 0 to 1 fraction of the weapon's reload time,
 			// following whichever weapon is current.
@@ -700,7 +697,7 @@ public class BattleManager:MonoBehaviour{
 		
 	//武器ゲージ初期化　座標を初期座標に戻す
 	void GaugePosReset(int wpId){
-		reGeObj[wpId].transform.position =(Vector2)reGePos[wpId];
+		reGeObj[wpId].transform.position =reGePos[wpId];
 	}
 	//指定の座標へ移動
 	void GaugePosMove(int wpId){
@@ -757,7 +754,7 @@ public class BattleManager:MonoBehaviour{
 
 			SoundManager.smg.SEPlay(18,1f);//ダスッと
 
-			Vector2 pos = (Vector2)baseObj.transform.position;
+			Vector2 pos = baseObj.transform.position;
 			GameObject dst = Instantiate(baseDustObj,
 				new Vector2(pos.x, pos.y + 3),
 				transform.rotation) as GameObject;
@@ -862,7 +859,7 @@ public class BattleManager:MonoBehaviour{
 		SoundManager.smg.SEPlay(17,1f);
 		float tweenTime = 0.2f;
 
-		Vector2 pos = (Vector2)blockItemObj.transform.position;
+		Vector2 pos = blockItemObj.transform.position;
 		GameObject inShObj = Instantiate(btlMg.smokeObj, new Vector2(pos.x,pos.y-1.5f),transform.rotation) as GameObject;
 		iTween.ScaleTo(inShObj,iTween.Hash("y",0f,"time",tweenTime,"easetype",iTween.EaseType.easeOutQuad));
 		Destroy(inShObj,tweenTime);

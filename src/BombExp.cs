@@ -15,11 +15,9 @@ public class BombExp : MonoBehaviour {
     void Start () {
         // Always overrides any value set in the inspector, so every bomb hit deals 1000.
         atkNum = 1000;
-        float endscale = exScale;
-        float endtime = exTime;
-        iTween.FadeTo(gameObject, iTween.Hash("alpha", 0.5f, "time", endtime));
-        iTween.ScaleTo(gameObject, iTween.Hash("x", endscale, "y", endscale, "time", endtime, "easetype", iTween.EaseType.linear));
-        iTween.RotateTo(gameObject, iTween.Hash("z", 180f, "time", endtime));
+        iTween.FadeTo(gameObject, iTween.Hash("alpha", 0.5f, "time", exTime));
+        iTween.ScaleTo(gameObject, iTween.Hash("x", exScale, "y", exScale, "time", exTime, "easetype", iTween.EaseType.linear));
+        iTween.RotateTo(gameObject, iTween.Hash("z", 180f, "time", exTime));
         StartCoroutine("BombFlagCount");
     }
     IEnumerator BombFlagCount()

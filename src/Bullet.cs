@@ -100,7 +100,7 @@ public class Bullet : MonoBehaviour {
         {
             // Aims from a point 1.5 below the bullet toward the target, and turns the sprite to
             // face along that angle.
-            float angle = BattleCommon.GetAim(new Vector2(transform.position.x, transform.position.y + -1.5f), contactObj.transform.position);
+            float angle = BattleCommon.GetAim(new Vector2(transform.position.x, transform.position.y - 1.5f), contactObj.transform.position);
             GetComponent<Rigidbody2D>().AddForce(BattleCommon.SetVelocity(angle, spd));
             transform.rotation = Quaternion.Euler(0, 0, angle);
         }

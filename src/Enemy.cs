@@ -42,9 +42,8 @@ public class Enemy : MonoBehaviour
     {
         if(BattleManager.btlMg.gameMode == (int)SearchDatabase.mode.EndlessMode)
         {
-            int clearnum = BattleManager.btlMg.clearWaveNum;
             // In endless mode each cleared wave adds one level.
-            enemyLv += clearnum;
+            enemyLv += BattleManager.btlMg.clearWaveNum;
         }
         int difnum = BattleManager.btlMg.difficulty;
         // Growth per level: 5% at difficulty 1, plus 2% for each step above. At difficulty 3,

@@ -12,20 +12,18 @@ public class Explosion : MonoBehaviour {
     Enemy en;
     // Use this for initialization
     void Start () {
-        float endscale = exScale;
-        float endtime = exTime;
         // The Korin2 type keeps full alpha and lasts iceTime instead of exTime, acting as the
         // freeze visual.
         if(exType != (int)SearchDatabase.bltdata.Korin2)
         {
-            iTween.FadeTo(gameObject, iTween.Hash("alpha", 0.5f, "time", endtime));
+            iTween.FadeTo(gameObject, iTween.Hash("alpha", 0.5f, "time", exTime));
         }
-        iTween.ScaleTo(gameObject, iTween.Hash("x", endscale, "y", endscale, "time", endtime, "easetype", iTween.EaseType.linear));
+        iTween.ScaleTo(gameObject, iTween.Hash("x", exScale, "y", exScale, "time", exTime, "easetype", iTween.EaseType.linear));
         if(exType == (int)SearchDatabase.bltdata.Giren)
-            iTween.RotateTo(gameObject, iTween.Hash("z", 180f, "time", endtime));
+            iTween.RotateTo(gameObject, iTween.Hash("z", 180f, "time", exTime));
         if (exType != (int)SearchDatabase.bltdata.Korin2)
         {
-            Destroy(gameObject, endtime);
+            Destroy(gameObject, exTime);
         }
         else
         {
