@@ -43,7 +43,7 @@ public class BattleCommon : MonoBehaviour {
 		// 討伐目標クリア
 		if ( BattleManager.btlMg.huntClearNum <= BattleManager.btlMg.huntEnNum &&
 			BattleManager.btlMg.gamePlayFlag &&
-			BattleManager.btlMg.gameMode == 0 ) {
+			BattleManager.btlMg.gameMode == (int)SearchDatabase.mode.StageMode ) {
 			BattleManager.btlMg.winFlag = true;
 			ResultManager.rsltMg.ResultStart ();
 		}

@@ -163,7 +163,7 @@ public class BattleManager:MonoBehaviour{
 
 		// Endless mode reuses stageNum as a fixed 1 and waveNum as the wave counter; both are
 		// reset here before the stage lookup below uses stageNum.
-		if(gameMode == 1){//エンドレス
+		if(gameMode == (int)SearchDatabase.mode.EndlessMode){//エンドレス
 			stageNum = 1;//ステージ番号初期化(ステージじゃないがややこしいから使い回す)
 			nextWaveCt = 0f;//次のウェーブまでの時間初期化
 			waveNum = 1;//ウェーブ番号初期化(同上)
@@ -179,7 +179,7 @@ public class BattleManager:MonoBehaviour{
 				//リストに格納したパラをリアルタイム用として保持
 				stageListNow = Manager.mg.stageList.sheets[0].list[stageDataNum];
 				//クリア時報酬関連 未クリアのステージなら特別報酬を加算、クリア済みならそのステージ報酬
-				if(gameMode == 0){
+				if(gameMode == (int)SearchDatabase.mode.StageMode){
 
 					addMoney = stageListNow.Money;
 					// totalStageClearNum is indexed by difficulty-1, so difficulty must be 1 or
@@ -307,7 +307,7 @@ public class BattleManager:MonoBehaviour{
 
 		//初回のバリケードチュートリアル
 		//チュートリアル
-		if(gameMode == 0 && difficulty == 1 && stageNum == 1){
+		if(gameMode == (int)SearchDatabase.mode.StageMode && difficulty == 1 && stageNum == 1){
 			tutoOnFlag = true;
 			TutorialManager.tuMg.TapBtnInit();
 		}
@@ -343,7 +343,7 @@ public class BattleManager:MonoBehaviour{
 
 				//ステージ番号が変わったら
 				if(stageListNow.StageNum != stageNum){
-					if(gameMode == 0){
+					if(gameMode == (int)SearchDatabase.mode.StageMode){
 						enInstLoopFlag = false;
 						yield break;
 					}else{
@@ -351,12 +351,12 @@ public class BattleManager:MonoBehaviour{
 					}
 				}
 				//エンドレスモードだけの最初のウェーブ
-				if(gameMode == 1 && stageDataNum == 0){
+				if(gameMode == (int)SearchDatabase.mode.EndlessMode && stageDataNum == 0){
 					NextWaveTimeSet(stageDataNum,waveNum);
 				}
 
 				//エンドレスモードだけのウェーブ経過
-				if(stageListNow.StageNum != waveNum && gameMode == 1){
+				if(stageListNow.StageNum != waveNum && gameMode == (int)SearchDatabase.mode.EndlessMode){
 					waveNum++;
 					//難易度に合わせて記録しておく
 					clearWaveNum ++;
@@ -394,7 +394,7 @@ public class BattleManager:MonoBehaviour{
 				// On the last row, stage mode stops; endless mode wraps to -1 so the increment
 				// below restarts at row 0 with wave 1.
 				if(Manager.mg.stageList.sheets[0].list.Count == stageDataNum + 1){
-					if(gameMode == 0){
+					if(gameMode == (int)SearchDatabase.mode.StageMode){
 						enInstLoopFlag = false;
 						yield break;
 					}else{
@@ -463,7 +463,7 @@ public class BattleManager:MonoBehaviour{
 			}
 		}
 		//特定の条件下ではロックなし(ロックがかかる難易度以上なら)
-		if(gameMode == 1 || difficulty > 1){
+		if(gameMode == (int)SearchDatabase.mode.EndlessMode || difficulty > 1){
 			lockWpObj.SetActive(false);
 		}
 	}
@@ -520,7 +520,7 @@ public class BattleManager:MonoBehaviour{
 		}
 		// The tutorial bomb in stage 1 on difficulty 1 costs nothing and ignores the owned and
 		// per-battle limits.
-		if(tutoOnFlag == true && bombFlag == false && gamePlayFlag == true && gameMode == 0 && stageNum == 1 && difficulty == 1){
+		if(tutoOnFlag == true && bombFlag == false && gamePlayFlag == true && gameMode == (int)SearchDatabase.mode.StageMode && stageNum == 1 && difficulty == 1){
 			bombFlag = true;
 			Instantiate(bombObj);
 			return;
@@ -714,13 +714,13 @@ public class BattleManager:MonoBehaviour{
 
 	//敵の数を表示
 	public void EnemyNumText(){
-		if(gameMode == 0){
+		if(gameMode == (int)SearchDatabase.mode.StageMode){
 			enNumText.text = "" + (huntClearNum - huntEnNum);
 		}
 	}
 	//ステージ数またはウェーブ数表示
 	public void StageCountText(){
-		if(gameMode == 0){
+		if(gameMode == (int)SearchDatabase.mode.StageMode){
 			stageNumText.text = "Stage." + stageNum;
 		}else{
 			stageNumText.text = "Wave." + waveNum;
@@ -873,7 +873,7 @@ public class BattleManager:MonoBehaviour{
 		itb.ItemInit();
 
 		//チュートリアル中はアイテムが減らない
-		if(tutoOnFlag && gameMode == 0 && stageNum == 1 && difficulty == 1){
+		if(tutoOnFlag && gameMode == (int)SearchDatabase.mode.StageMode && stageNum == 1 && difficulty == 1){
 			yield break;
 		}
 		//アイテムを減らそう

@@ -112,7 +112,7 @@ public class Bullet : MonoBehaviour {
     public void ExplosionSet()
     {
         GameObject instExp = Instantiate(explosionObj, transform.position, transform.rotation) as GameObject;
-        if(bltType == 1 || bltType == 4)
+        if(bltType == (int)SearchDatabase.bltdata.Giren || bltType == (int)SearchDatabase.bltdata.Korin)
         {
             Explosion exp = instExp.GetComponent<Explosion>();
             exp.exType = bltType;

@@ -319,12 +319,12 @@ public class Manager : MonoBehaviour {
 	private IEnumerator LoadCount( int nextScnNum ) {	//ローディング画面をロード時間の間表示し、次のシーンに移行　
 		// In gameMode 0, a move to battle is redirected to the event screen when eventOnFlag is
 		// set after EventCheck.
-		if ( nextScnNum == 20 && BattleManager.btlMg.gameMode == 0 ) {	//マップ選択画面から戦闘画面へ移行する場合は、イベント情報をチェック
+		if ( nextScnNum == 20 && BattleManager.btlMg.gameMode == (int)SearchDatabase.mode.StageMode ) {	//マップ選択画面から戦闘画面へ移行する場合は、イベント情報をチェック
 			EventManager.evMg.EventCheck ();	//有効なイベントをチェック
 			if ( eventOnFlag ){	//会話イベントが起動条件を満たしている場合はイベント画面へ移行
 				nextScnNum = 50;
 			} 
-		} else if ( nextScnNum == 50 && BattleManager.btlMg.gameMode == 0 ) {
+		} else if ( nextScnNum == 50 && BattleManager.btlMg.gameMode == (int)SearchDatabase.mode.StageMode ) {
 			EventManager.evMg.EventEndingSet ();
 		}
 		float loadCount = 0;

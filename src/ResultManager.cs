@@ -123,7 +123,7 @@ public class ResultManager : MonoBehaviour {
 		}else{
 
 			//追撃勝利時　敗北（お金ゲット)
-			if(BattleManager.btlMg.gameMode == 1 && BattleManager.btlMg.suvWinFlag){
+			if(BattleManager.btlMg.gameMode == (int)SearchDatabase.mode.EndlessMode && BattleManager.btlMg.suvWinFlag){
 				
 				//対応するお金だけ増やしておく
 				Manager.mg.MoneyPlus(BattleManager.btlMg.addMoney);
@@ -182,7 +182,7 @@ public class ResultManager : MonoBehaviour {
 		//獲得ステージ用テキスト表示
 		
 		//追撃勝利
-		if(BattleManager.btlMg.gameMode == 1){
+		if(BattleManager.btlMg.gameMode == (int)SearchDatabase.mode.EndlessMode){
 			rstWaveText.gameObject.SetActive(true);
 			// Mode 1 shows cleared waves; other modes blank the text so a value from an earlier
 			// result is not left on the plate.
@@ -205,7 +205,7 @@ public class ResultManager : MonoBehaviour {
 
 
 			//勝利時　&　メインモード
-			if(BattleManager.btlMg.winFlag && BattleManager.btlMg.gameMode == 0){
+			if(BattleManager.btlMg.winFlag && BattleManager.btlMg.gameMode == (int)SearchDatabase.mode.StageMode){
 
 				//ボーナスお金
 				PointCountReady(BattleManager.btlMg.addClearMoney, rstMoneySpText);
@@ -231,7 +231,7 @@ public class ResultManager : MonoBehaviour {
 
 
 			//追撃勝利
-			if(BattleManager.btlMg.suvWinFlag && BattleManager.btlMg.gameMode == 1){
+			if(BattleManager.btlMg.suvWinFlag && BattleManager.btlMg.gameMode == (int)SearchDatabase.mode.EndlessMode){
 
 
 				//ドロップお金
@@ -258,7 +258,7 @@ public class ResultManager : MonoBehaviour {
 
 
 			//次のステージボタン表示
-			if(BattleManager.btlMg.gameMode == 0){
+			if(BattleManager.btlMg.gameMode == (int)SearchDatabase.mode.StageMode){
 				nextBtnObj.SetActive(true);
 			}
 
