@@ -5,7 +5,7 @@ public class BattleCommon : MonoBehaviour {
 	public static void AtkEnemyDmgCount ( Enemy targetEn, int atkPow ) {
 		targetEn.enemyHp -= atkPow;
 
-		targetEn.DamegeTextSet ( atkPow, false, targetEn.gameObject );
+		targetEn.DamageTextSet ( atkPow, false, targetEn.gameObject );
 
 		// The threshold uses integer division, so enemyHpMax 10 gives 2. Once the accessory is
 		// unparented and made non-kinematic, it falls under physics.

@@ -72,14 +72,14 @@ public class Bomb : MonoBehaviour {
 		//爆風エフェクト
 		for(int i=0;i<5;i++){
 			float ti = 1.6f;
-			GameObject efoj = Instantiate(bombEfObj,
+			GameObject instEfObj = Instantiate(bombEfObj,
 				new Vector2(transform.position.x +1.38f + i*0.2f,transform.position.y -2.22f),
 				transform.rotation) as GameObject;
 			// Five blast puffs spread 0.5 units apart from x = -0.25 to 1.75, each with a random
 			// height.
-			iTween.MoveTo(efoj,iTween.Hash("x",-0.25f + i * 0.5f,"y",0.1f+Random.Range(0,0.5f),"time",ti,"easetype",iTween.EaseType.easeInBack));
-			iTween.FadeTo(efoj,iTween.Hash("alpha",0.5f,"time",ti));
-			Destroy(efoj,ti);
+			iTween.MoveTo(instEfObj,iTween.Hash("x",-0.25f + i * 0.5f,"y",0.1f+Random.Range(0,0.5f),"time",ti,"easetype",iTween.EaseType.easeInBack));
+			iTween.FadeTo(instEfObj,iTween.Hash("alpha",0.5f,"time",ti));
+			Destroy(instEfObj,ti);
 		}
 		yield return new WaitForSeconds(0.3f);
 		//ドカン

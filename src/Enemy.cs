@@ -246,7 +246,7 @@ public class Enemy : MonoBehaviour
     {
         if (colObj.transform.tag == "Base")
         {
-            DamegeTextSet(enemyAtk, true, colObj);
+            DamageTextSet(enemyAtk, true, colObj);
             BattleManager.btlMg.BaseDamage(enemyAtk);
             BattleManager.btlMg.BaseShakeStart();
             // Bounces back after hitting the base, so it strikes again only on a later contact.
@@ -257,14 +257,14 @@ public class Enemy : MonoBehaviour
             if (colObj != null)
             {
                 ItemBlock iBlk = colObj.GetComponent<ItemBlock>();
-                DamegeTextSet(enemyAtk, true, colObj);
+                DamageTextSet(enemyAtk, true, colObj);
                 iBlk.BlockDamage(enemyAtk);
                 iBlk.BlkShakeStart();
                 KnockBackStart(2f, true);
             }
         }
     }
-    public void DamegeTextSet(int dmgNum, bool atkFlag, GameObject targetObj)
+    public void DamageTextSet(int dmgNum, bool atkFlag, GameObject targetObj)
     {
         Vector2 moveBase = transform.position;
         if(atkFlag == true)
